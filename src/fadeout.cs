@@ -1,0 +1,49 @@
+/*
+ * Fades a UI Image to invisible and then deactivates its GameObject. The fade speed grows each
+ * frame by FadeAccel, and StartVis scales the original alpha. Unscaled time keeps the fade running
+ * even when the game's time scale is zero.
+ */
+using UnityEngine;
+using UnityEngine.UI;
+
+public class fadeout : MonoBehaviour
+{
+	[SerializeField]
+	public float FadeOutSpd;
+
+	[SerializeField]
+	public float FadeAccel = 0.04f;
+
+	[SerializeField]
+	public float StartVis = 1f;
+
+	private Image Mys;
+
+	private Color start;
+
+	public fadeout()
+	{
+	}
+
+	private void Start()
+	{
+		this.Mys = base.GetComponent<Image>();
+		this.start = this.Mys.color;
+	}
+
+	private void Update()
+	{
+		this.FadeOutSpd += this.FadeAccel * Time.unscaledDeltaTime;
+		this.StartVis -= this.FadeOutSpd * Time.unscaledDeltaTime;
+		Color color = this.start;
+		// Alpha is scaled from the colour saved in Start, not from the previous frame's colour, so
+		// the fade is linear in StartVis.
+		color.a *= this.StartVis;
+		this.Mys.color = color;
+		bool flag = this.StartVis <= 0f;
+		if (flag)
+		{
+			base.gameObject.SetActive(false);
+		}
+	}
+}

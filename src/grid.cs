@@ -1,0 +1,93 @@
+/*
+ * Adds pointer handlers to a building's grid cell through its EventTrigger. On pointer-up with the
+ * right mouse button, when the main UI is active and right-button movement is not in progress, it
+ * toggles the building's sleep state. On pointer-enter it fills in the building hint. Start must
+ * run on an object that already has an EventTrigger, because the component is fetched, not added.
+ */
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+public class grid : MonoBehaviour
+{
+	[SerializeField]
+	public BLD BuildHere;
+
+	[SerializeField]
+	public int sizeX = 1;
+
+	[SerializeField]
+	public int sizeY = 1;
+
+	public grid()
+	{
+	}
+
+	private void Start()
+	{
+		EventTrigger component = base.GetComponent<EventTrigger>();
+		EventTrigger.Entry entry = new EventTrigger.Entry();
+		EventTrigger.Entry entry2 = new EventTrigger.Entry();
+		entry.eventID = EventTriggerType.PointerUp;
+		entry.callback.AddListener(delegate(BaseEventData eventData)
+		{
+			bool flag = USER_UI.singletone.gameObject.activeSelf;
+			if (flag)
+			{
+				// Both held and just-released states of the right button are accepted, so the
+				// toggle works whichever one this frame reports.
+				bool flag2 = Input.GetMouseButton(1) || Input.GetMouseButtonUp(1);
+				if (flag2)
+				{
+					bool flag3 = !H.Input_Moving[1] && this.BuildHere != null;
+					if (flag3)
+					{
+						USER_UI.singletone.BuildSleepToggle(this.BuildHere);
+					}
+				}
+			}
+		});
+		component.triggers.Add(entry);
+		entry2.eventID = EventTriggerType.PointerEnter;
+		entry2.callback.AddListener(new UnityAction<BaseEventData>(this.ow));
+		component.triggers.Add(entry2);
+	}
+
+	/// <summary>
+	/// Writes the hover hint from localized names. A building under construction shows the name of
+	/// what is being built, followed by the short under-construction text. A finished building
+	/// shows its own name, and if BuildWas is 0 or more, the earlier building's name in
+	/// parentheses. For example, BuildID 7 with BuildWas 3 gives the text for Name7, followed by
+	/// the text for Name3 in brackets.
+	/// </summary>
+	private void ow(BaseEventData eventData)
+	{
+		bool flag = this.BuildHere != null;
+		if (flag)
+		{
+			USER_UI.singletone.BldHint.SetActive(true);
+			bool flag2 = this.BuildHere.BuildIt != -1;
+			if (flag2)
+			{
+				USER_UI.singletone.BldHintName.text = H_Localization.GetTextLang("Name" + this.BuildHere.BuildIt.ToString(), string.Empty) + H_Localization.GetTextLang("UnderConstructShort", string.Empty);
+			}
+			else
+			{
+				USER_UI.singletone.BldHintName.text = H_Localization.GetTextLang("Name" + this.BuildHere.BuildID.ToString(), string.Empty);
+				bool flag3 = this.BuildHere.BuildWas >= 0;
+				if (flag3)
+				{
+					Text bldHintName = USER_UI.singletone.BldHintName;
+					bldHintName.text = bldHintName.text + " (" + H_Localization.GetTextLang("Name" + this.BuildHere.BuildWas.ToString(), string.Empty) + ")";
+				}
+			}
+		}
+		else
+		{
+			// Hovering a cell with no building hides the hint, so a stale hint is not left on
+			// screen.
+			USER_UI.singletone.BldHint.SetActive(false);
+		}
+	}
+}
