@@ -470,7 +470,7 @@ public int BridgeCountG2;
 	/// breakdowns, 3 bad weather, 4 bad shield, 5 matriarhat, 7 midday shutdown, 8 barier, 9 lost,
 	/// 10 underwater, 12 foglex, 13 strike, 14 tvap.
 	/// </summary>
-	public bool[] LActive = new bool[12];
+	public bool[] LActive = new bool[15];
 	public int[] LSignDateY = new int[12];
 	public int[] LSignDateM = new int[12];
 	public int[] LSignDateD = new int[12];
@@ -582,8 +582,8 @@ public int BridgeCountG2;
 	/// Storage buildings found by ResetBldArray, in AllBlds order. Consumption in Update always
 	/// takes from the first listed storage that still has the goods.
 	/// </summary>
-	public BLD[] AllStrg = new BLD[10];
-	public bool[] AllStrgBOOL = new bool[10];
+	public BLD[] AllStrg = new BLD[40];
+	public bool[] AllStrgBOOL = new bool[40];
 
 	/// <summary>
 	/// Buildings with BuildID 213, collected by ResetBldArray.
@@ -913,7 +913,7 @@ public int BridgeCountG2;
 				{
 					if(USER_UI.singletone.TerraFuncLink[i].ID == this.ID) 
 					{
-						USER_UI.singletone.DecSteal[i].CallMe(H_Localization.singletone.GetTextLang("Decrease9"," ") + ": " + "-" + chanceSteal.ToString());
+						USER_UI.singletone.DecSteal[i].CallMe(H_Localization.GetTextLang("Decrease9"," ") + ": " + "-" + chanceSteal.ToString());
 					}
 				}
 			}

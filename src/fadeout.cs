@@ -31,6 +31,17 @@ public class fadeout : MonoBehaviour
 		this.start = this.Mys.color;
 	}
 
+	/// <summary>
+	/// Shows the popup again with a new text, starting from full visibility.
+	/// </summary>
+	public void CallMe(string text)
+	{
+		base.transform.GetChild(0).GetComponent<Text>().text = text;
+		this.StartVis = 1f;
+		this.FadeOutSpd = 0f;
+		base.gameObject.SetActive(true);
+	}
+
 	private void Update()
 	{
 		this.FadeOutSpd += this.FadeAccel * Time.unscaledDeltaTime;

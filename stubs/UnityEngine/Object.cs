@@ -90,6 +90,18 @@ namespace UnityEngine
 				}
 		}
 
+		/// <summary>As a scene's serialization does: null public arrays become empty, null strings "".</summary>
+		internal static void SerializedDefaults(Component c)
+		{
+			for (Type t = c.GetType(); t != typeof(Component) && t != null; t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.GetValue(c) != null) continue;
+					if (f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+					else if (f.FieldType == typeof(string)) f.SetValue(c, "");
+				}
+		}
+
 		static object CopyValue(object v, Dictionary<Object, Object> map)
 		{
 			if (v is Object)
@@ -154,6 +166,7 @@ namespace UnityEngine
 		public T AddComponent<T>() where T : Component, new()
 		{
 			T c = new T();
+			SerializedDefaults(c);
 			Attach(c);
 			EngineLoop.ComponentAdded(c);
 			return c;
