@@ -1,0 +1,53 @@
+/*
+ * Starts the game the way a player does: the save-slot menu opens, "new game" is clicked, the
+ * mode window is confirmed, and the frame loop runs. Every in-game day it prints the date and each
+ * planet's money, people and tax; then it raids the colony, saves to slot 0 and loads it again.
+ */
+using System;
+using UnityEngine;
+
+public static class Program
+{
+    public static void Main()
+    {
+        Application.persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "terra-example");
+        Scene.Build();
+        EngineLoop.Frame(0.02f);
+
+        Scene.Slots.gameObject.SetActive(true);
+        Scene.Slots.CLickOnSlot(-1);
+        Scene.UI.OkMode();
+        Console.WriteLine("New game, mode chosen: " + Scene.UI.DateOut.text);
+
+        for (int day = 0; day < 4; day++)
+        {
+            EngineLoop.RunFrames(24 * 50, 0.2f);
+            Print();
+        }
+
+        Scene.UI.BuildSleepToggle(Scene.Work);
+        Console.WriteLine("Workshop asleep: " + Scene.Work.Sleep + ", button: " + Scene.UI.BtnBldSleepOrResume.transform.GetChild(0).GetComponent<UnityEngine.UI.Text>().text);
+
+        Scene.UI.Attack(0, false, true);
+        EngineLoop.RunFrames(300, 0.1f);
+        Console.WriteLine("Raiders on the map: " + GameObject.FindGameObjectsWithTag(Scene.Terras[0].gameObject.tag).Length + " objects tagged " + Scene.Terras[0].gameObject.tag);
+
+        H_SAVE_LOAD.SAVE(0);
+        int money = Scene.Terras[0].ICmoney;
+        Scene.Terras[0].ICmoney = 0;
+        H_SAVE_LOAD.SAVESLOT = 0;
+        H_SAVE_LOAD.LOAD(false, true);
+        Console.WriteLine("Saved slot 0 and loaded it: money " + money + " -> " + Scene.Terras[0].ICmoney);
+        Scene.Slots.gameObject.SetActive(false);
+        Scene.Slots.gameObject.SetActive(true);
+        Console.WriteLine("Slot 0 in the menu: " + Scene.Slots.SaveBtnWhole[0].activeSelf + " (" + Scene.Slots.SaveTime[0].text + ")");
+    }
+
+    static void Print()
+    {
+        Console.Write(Scene.UI.DateOut.text + ", hour " + USER_UI.HourOut + ":");
+        foreach (TERRA t in new[] { Scene.Terras[0], Scene.Terras[1] })
+            Console.Write("  planet " + t.ID + ": money " + t.ICmoney + ", people " + t.PopulationCount + " (wish " + t.PopulationWISH + ")" + ", tax " + t.TaxValue + ", buildings " + t.AllBlds.Length);
+        Console.WriteLine();
+    }
+}
