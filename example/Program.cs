@@ -30,7 +30,9 @@ public static class Program
 
         Scene.UI.Attack(0, false, true);
         EngineLoop.RunFrames(300, 0.1f);
-        Console.WriteLine("Raiders on the map: " + GameObject.FindGameObjectsWithTag(Scene.Terras[0].gameObject.tag).Length + " objects tagged " + Scene.Terras[0].gameObject.tag);
+        int raiders = 0;
+        foreach (BLD b in Scene.Terras[0].AllBlds) if (b != null && b.BuildID >= 99 && b.BuildID <= 102) raiders++;
+        Console.WriteLine("Raid on planet 0: " + raiders + " raiders, turret target " + (Scene.Turret.GetComponentInChildren<ShootPoint>().Target != null));
 
         H_SAVE_LOAD.SAVE(0);
         int money = Scene.Terras[0].ICmoney;

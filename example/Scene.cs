@@ -84,7 +84,8 @@ public static class Scene
         GameObject gun = new GameObject("Gun");
         gun.transform.SetParent(Turret.transform, false);
         ShootPoint sp = gun.AddComponent<ShootPoint>();
-        sp.HeadRot = sp.HeadRotYaw = sp.DULO = gun.transform;
+        sp.HeadRot = sp.DULO = gun.transform;
+        sp.ShootFx1 = sp.ShootFx2 = gun.AddComponent<H_FX>();
         sp.OBOJMA = 3;
         sp.Bull = new bullet[3];
         for (int b = 0; b < 3; b++)
@@ -93,8 +94,8 @@ public static class Scene
             bo.transform.SetParent(gun.transform, false);
             sp.Bull[b] = bo.AddComponent<bullet>();
             sp.Bull[b].myself = bo.AddComponent<MeshRenderer>();
+            sp.Bull[b].myself.enabled = false;
             sp.Bull[b].BulletHitFX = new GameObject("Hit").AddComponent<H_FX>();
-            bo.SetActive(false);
         }
         for (int i = 1; i < 5; i++) Building(Terras[i], "House", 1, 40);
 

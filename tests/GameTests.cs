@@ -179,4 +179,16 @@ public class GameTests
         Assert.True(Scene.Work == null);
         Assert.Contains(Scene.Terras[0].AllBlds, b => b.BuildID == 216);
     }
+
+    [Fact]
+    public void ATurretShootsARaiderInRange()
+    {
+        NewGame();
+        BLD raider = Scene.Building(Scene.Terras[0], "Raider", 99, 0);
+        raider.transform.position = Scene.Turret.transform.position + new Vector3(20f, 5f, 0f);
+        new GameObject("Hull").transform.SetParent(raider.transform, false);
+        Scene.UI.UnderAttCliff[0].SetActive(true);
+        EngineLoop.RunFrames(200, 0.05f);
+        Assert.True(raider.HP < 100);
+    }
 }
