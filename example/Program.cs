@@ -29,10 +29,10 @@ public static class Program
         Console.WriteLine("Workshop asleep: " + Scene.Work.Sleep + ", button: " + Scene.UI.BtnBldSleepOrResume.transform.GetChild(0).GetComponent<UnityEngine.UI.Text>().text);
 
         Scene.UI.Attack(0, false, true);
-        EngineLoop.RunFrames(300, 0.1f);
+        EngineLoop.RunFrames(5, 0.1f);
         int raiders = 0;
-        foreach (BLD b in Scene.Terras[0].AllBlds) if (b != null && b.BuildID >= 99 && b.BuildID <= 102) raiders++;
-        Console.WriteLine("Raid on planet 0: " + raiders + " raiders, turret target " + (Scene.Turret.GetComponentInChildren<ShootPoint>().Target != null));
+        foreach (TERRA t in Scene.Terras) foreach (BLD b in t.AllBlds) if (b != null && b.BuildID >= 99 && b.BuildID <= 102) raiders++;
+        Console.WriteLine("Raid: " + raiders + " raiders, turret target " + (Scene.Turret.GetComponentInChildren<ShootPoint>().Target != null));
 
         H_SAVE_LOAD.SAVE(0);
         int money = Scene.Terras[0].ICmoney;
