@@ -1,7 +1,8 @@
 /*
  * The engine's part of the game scene, built in code: the menu host H, the three game cameras,
- * five planets with their buildings (a storage, houses, a workplace, a turret), the USER_UI
- * controller with its windows, and the save-slot menu. Every UI reference a scene would fill in
+ * five planets with their buildings (a storage, houses, a workplace, a turret), the building,
+ * construction-site, raid and aircraft prefabs, the USER_UI controller with its windows and
+ * research icons, and the save-slot menu. Every UI reference a scene would fill in
  * is a plain object here.
  */
 using System;
@@ -55,6 +56,12 @@ public static class Scene
             Terras[i].ICmoneyStart = 7000;
             // The first colonists; arrivals are brought by the transport, which is not part of these scripts.
             Terras[i].PopulationCount = Terras[i].PopulationCountVirt = 300;
+            Terras[i].ConsRate_Food = Terras[i].ConsRate_Water = 0.002f;
+            Terras[i].ConsRate_Food2 = Terras[i].ConsRate_Food2_bad = Terras[i].ConsRate_Meb = 0.001f;
+            Terras[i].ConsRate_Tec = Terras[i].ConsRate_Gad = Terras[i].ConsRate_Wine = 0.001f;
+            // No trade building sells above a limit until one is entered (77777, an empty field).
+            foreach (int[] sellMore in new[] { Terras[i].Portal_SellMore, Terras[i].Space_SellMore, Terras[i].Bridge1_SellMore, Terras[i].Bridge2_SellMore })
+                Array.Fill(sellMore, 77777);
         }
 
         GameObject ui = new GameObject("USER_UI");
@@ -65,11 +72,23 @@ public static class Scene
         UI.UnderAttCliff = new GameObject[5];
         UI.Admin_OnFlag = new GameObject[10];
         UI.UnivIcons = new GameObject[UI.UnivDone.Length];
+        // A research icon and, as its first child, the fill that shows the research's progress.
+        for (int i = 0; i < UI.UnivIcons.Length; i++)
+        {
+            UI.UnivIcons[i] = new GameObject("UnivIcon" + i);
+            UI.UnivIcons[i].transform.SetParent(ui.transform, false);
+            UI.UnivIcons[i].AddComponent<Image>();
+            GameObject fill = new GameObject("Fill");
+            fill.transform.SetParent(UI.UnivIcons[i].transform, false);
+            fill.AddComponent<Image>().fillAmount = 0f;
+        }
+        UI.BtnSelectShuttleTarg = new Transform[4];
         UI.CategoryGroups = new GameObject[4];
         UI.Grid = new GameObject[12];
         UI.OtherSound = new AudioClip[] { new AudioClip(), new AudioClip() };
         UI.DecCredit = new fadeout[5]; UI.IncCredit = new fadeout[5]; UI.DecSteal = new fadeout[5];
         Fill(UI, ui.transform);
+        foreach (GameObject off in new[] { UI.TuristON, UI.PauseON, UI.SpeedON, UI.IsometricON }) off.SetActive(false);
         Host.SetSingletone = UI;
         Host.UserUI = ui;
 
@@ -109,6 +128,22 @@ public static class Scene
         EngineLoop.MakePrefab(RaidPrefab);
         UI.BuildPrefabs = new GameObject[219];
         for (int id = 99; id <= 102; id++) UI.BuildPrefabs[id] = RaidPrefab;
+        // The other building prefabs, as the scene's buildings were placed, and one construction
+        // site for every size, which a loaded game makes anew by its BuildID.
+        foreach (BLD b in new[] { Storage, House, Work, Turret }) UI.BuildPrefabs[b.BuildID] = EngineLoop.MakePrefab(UnityEngine.Object.Instantiate(b.gameObject));
+        GameObject site = new GameObject("Construction");
+        site.AddComponent<BLD>().BuildID = 200;
+        site.GetComponent<BLD>().ImUndeConstruct = true;
+        UI.BuildPrefabs[200] = EngineLoop.MakePrefab(site);
+        UI.BuildUnderConstructPrefab = new GameObject[21];
+        for (int i = 0; i < 21; i++) UI.BuildUnderConstructPrefab[i] = site;
+
+        // The first storage sends out the colony's first aircraft from its parking place.
+        UI.AviationPrefab = new GameObject[] { null, EngineLoop.MakePrefab(new GameObject("Aircraft")) };
+        Storage.ParkingPlace = new GameObject("ParkingPlace");
+        Storage.ParkingPlace.transform.SetParent(Storage.transform, false);
+        Storage.ParkingPlace.transform.localPosition = new Vector3(0f, 0f, 10f);
+        Storage.gameObject.AddComponent<firstStorage>();
 
         GameObject menu = new GameObject("SaveSlots");
         menu.SetActive(false);
@@ -130,6 +165,7 @@ public static class Scene
         b.MyTerra = terra;
         b.BuildID = buildID;
         b.Humans = humans;
+        b.BldSizeID = 1;
         b.MyZZZAsAllowSleep = new GameObject("ZZZ");
         b.MyZZZAsAllowSleep.transform.SetParent(go.transform, false);
         b.MyZZZAsAllowSleep.SetActive(false);

@@ -108,6 +108,9 @@ public GameObject[] StorageVis;
 		if(MyTerra != null && gameObject.tag == "Untagged") gameObject.tag = MyTerra.gameObject.tag;
 		if(!Sleep) ChangeCounters(1);
 		if(MyTerra != null) MyTerra.RequestBldReset = 3;
+		// The other planets take down buildings from the linked planets' lists, so they are all
+		// asked to reset, as BuildDestroy does.
+		if(ImDownBuilding) USER_UI.TerraCheck = 50f;
 		RefreshStorageVis();
 	}
 

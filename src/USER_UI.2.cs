@@ -145,6 +145,7 @@ public partial class USER_UI : MonoBehaviour
                             if (myTR.AllBlds[i].BldSizeID == 10) newBld = Instantiate(BuildUnderConstructPrefab[4], CopyPoint, Quaternion.Euler(0, rotY, 0));
                             if (myTR.AllBlds[i].BldSizeID == 11) newBld = Instantiate(BuildUnderConstructPrefab[5], CopyPoint, Quaternion.Euler(0, rotY, 0));
                             if (myTR.AllBlds[i].BldSizeID == 12) newBld = Instantiate(BuildUnderConstructPrefab[12], CopyPoint, Quaternion.Euler(0, rotY, 0));
+                            if (myTR.AllBlds[i].BldSizeID == 13) newBld = Instantiate(BuildUnderConstructPrefab[20], CopyPoint, Quaternion.Euler(0, rotY, 0));
                             if (myTR.AllBlds[i].BldSizeID == 3) newBld = Instantiate(BuildUnderConstructPrefab[6], CopyPoint, Quaternion.Euler(0, rotY, 0));
                             if (myTR.AllBlds[i].BldSizeID == 33) newBld = Instantiate(BuildUnderConstructPrefab[11], CopyPoint, Quaternion.Euler(0, rotY, 0));
 

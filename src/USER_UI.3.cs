@@ -1,8 +1,9 @@
 /*
  * The USER_UI controller's scene fields, its game clock and its info refresh. Update runs the
  * clock: an in-game hour lasts HourLength seconds, HourPass is true on the frame an hour changes,
- * and at midnight the date advances and every planet runs its daily credit, theft, birth and
- * history steps. It also runs the autosave, the fades of the tax and payment flashes, the delayed
+ * every hour the planets with portals set their portals' trade requests and the chosen research
+ * moves on, and at midnight the date advances and every planet runs its daily credit, theft, birth
+ * and history steps. It also runs the autosave, the fades of the tax and payment flashes, the delayed
  * planet check (TerraCheck) and the info refresh asked for by NeedRefresh.
  */
 using UnityEngine;
@@ -194,6 +195,9 @@ public partial class USER_UI : MonoBehaviour
             HourTimer -= HourLength;
             HourOut = (HourOut + 1) % 24;
             HourPass = true;
+            for (int i = 0; i < AllTERRA.Length; i++)
+                if (AllTERRA[i] != null && AllTERRA[i].PortalCount > 0) AllTERRA[i].SetupTradingRequest_portal();
+            ResearchStep();
             if (HourOut == 0)
             {
                 IncDate();
@@ -243,6 +247,30 @@ public partial class USER_UI : MonoBehaviour
         {
             NeedRefresh = false;
             RefreshInfo();
+        }
+    }
+
+    /// <summary>
+    /// Moves the chosen research on, once it was started by SetResearch: each planet spends one of
+    /// the points UniverInvest gave it (Stats_Reserved2[3]) every day at the hour of its first
+    /// investment (Stats_Reserved2[4]), and each point fills a third of the research's icon. A
+    /// full fill marks the research done.
+    /// </summary>
+    void ResearchStep()
+    {
+        Image fill = UnivIcons[UniverResearch].transform.GetChild(0).gameObject.GetComponent<Image>();
+        if (UnivDone[UniverResearch] || fill.fillAmount <= 0f) return;
+        for (int i = 0; i < AllTERRA.Length; i++)
+            if (AllTERRA[i] != null && AllTERRA[i].Stats_Reserved2[3] > 0 && AllTERRA[i].Stats_Reserved2[4] == HourOut)
+            {
+                AllTERRA[i].Stats_Reserved2[3]--;
+                fill.fillAmount += 1f / 3f;
+            }
+        if (fill.fillAmount >= 1f)
+        {
+            fill.fillAmount = 1f;
+            UnivDone[UniverResearch] = true;
+            Honor_refresh();
         }
     }
 

@@ -191,4 +191,146 @@ public class GameTests
         EngineLoop.RunFrames(200, 0.05f);
         Assert.True(raider.HP < 100);
     }
+
+    [Fact]
+    public void TheFirstStorageSendsThreeAircraftFromItsParkingPlace()
+    {
+        NewGame();
+        EngineLoop.RunFrames(70, 0.2f);
+        GameObject[] planes = System.Array.FindAll(GameObject.FindGameObjectsWithTag("Untagged"), go => go.name == "Aircraft(Clone)");
+        Assert.Equal(3, planes.Length);
+        foreach (GameObject plane in planes)
+            Assert.True((plane.transform.position - Scene.Storage.ParkingPlace.transform.position - Vector3.up).magnitude <= 2.5f);
+    }
+
+    [Fact]
+    public void AllRuinsOfAPlanetAreRebuiltInTheirPlaces()
+    {
+        NewGame();
+        BLD dome = Scene.Building(Scene.Terras[1], "Dome", 1, 0);
+        dome.BldSizeID = 13;
+        EngineLoop.RunFrames(5, 0.1f);
+        BLD[] ruins = System.Array.FindAll(Scene.Terras[1].AllBlds, b => b.BuildID == 1);
+        foreach (BLD b in ruins) b.HP = 0;
+        EngineLoop.RunFrames(5, 0.1f);
+        Vector3[] places = System.Array.ConvertAll(ruins, b => b.transform.position);
+        Scene.UI.BuildHere = dome;
+        Scene.UI.CurrentTerra = Scene.Terras[1];
+        Scene.UI.RuinRebuildAll();
+        EngineLoop.RunFrames(5, 0.1f);
+        BLD[] sites = System.Array.FindAll(Scene.Terras[1].AllBlds, b => b.BuildIt == 1);
+        Assert.Equal(2, sites.Length);
+        foreach (Vector3 place in places) Assert.Contains(sites, b => b.transform.position == place);
+    }
+
+    [Fact]
+    public void ADownBuildingReachesTheLinkedPlanets()
+    {
+        NewGame();
+        EngineLoop.RunFrames(5, 0.1f);
+        BLD down = Scene.Building(Scene.Terras[1], "Down", 5, 0);
+        down.ImDownBuilding = true;
+        EngineLoop.RunFrames(60, 0.1f);
+        Assert.Contains(down, Scene.Terras[0].AllBlds);
+    }
+
+    [Fact]
+    public void PortalsTradeByTheLimitsEnteredInTheirWindow()
+    {
+        NewGame();
+        BLD portal = Scene.Building(Scene.Terras[0], "Portal", 40, 0);
+        portal.TovMax[6] = 100;
+        EngineLoop.RunFrames(5, 0.1f);
+        Scene.UI.BuildListCallNew(portal);
+        Scene.UI.BuyLess[6].text = "100";
+        Scene.UI.SetBuySellSettingsFromText();
+        EngineLoop.RunFrames(100, 0.2f);
+        Assert.Equal(-40, portal.Tov_REQ[6]);
+    }
+
+    [Fact]
+    public void InvestedResearchFillsUpOverThreeDaysAndIsDone()
+    {
+        NewGame();
+        Scene.UI.SetResearch(35);
+        Scene.UI.UniverInvest();
+        EngineLoop.RunFrames(2 * 24 * 50 + 5, 0.2f);
+        Assert.False(Scene.UI.UnivDone[35]);
+        EngineLoop.RunFrames(24 * 50, 0.2f);
+        Assert.True(Scene.UI.UnivDone[35]);
+        Assert.Equal(1f, Scene.UI.UnivIcons[35].transform.GetChild(0).GetComponent<Image>().fillAmount);
+        Assert.Equal(14, Scene.Terras[0].LimDroneSimpl);
+    }
+
+    [Fact]
+    public void PointsWaitUntilAResearchIsChosen()
+    {
+        NewGame();
+        Scene.UI.UniverInvest();
+        EngineLoop.RunFrames(24 * 50 + 5, 0.2f);
+        Assert.False(Scene.UI.UnivDone[0]);
+        Assert.Equal(3, Scene.Terras[0].Stats_Reserved2[3]);
+    }
+
+    [Fact]
+    public void ALoadedGameKeepsItsModeResearchAndBuildings()
+    {
+        NewGame();
+        EngineLoop.RunFrames(5, 0.1f);
+        Scene.UI.BuildSleepToggle(Scene.Storage);
+        Scene.Storage.Tov[6] = 123;
+        Scene.UI.SetResearch(4);
+        Vector3 housePlace = Scene.House.transform.position;
+        H_SAVE_LOAD.SAVE(1);
+
+        Scene.UI.BuildSleepToggle(Scene.Storage);
+        Scene.Storage.Tov[6] = 0;
+        Scene.UI.Allow_Disaster = false;
+        Scene.UI.UniverResearch = 0;
+        Object.Destroy(Scene.House.gameObject);
+        BLD extra = Scene.Building(Scene.Terras[0], "Extra", 11, 0);
+        EngineLoop.RunFrames(5, 0.1f);
+        H.Main_Gameplay = false;
+        Scene.Slots.gameObject.SetActive(false);
+        Scene.Slots.gameObject.SetActive(true);
+        Scene.Slots.CLickOnSlot(1);
+        EngineLoop.RunFrames(5, 0.1f);
+
+        Assert.True(Scene.Storage.Sleep);
+        Assert.Equal(0, Scene.Terras[0].StorageCount);
+        Assert.Equal(123, Scene.Storage.Tov[6]);
+        Assert.True(Scene.UI.Allow_Disaster && Scene.UI.Mode_Selected);
+        Assert.Equal(4, Scene.UI.UniverResearch);
+        Assert.Contains(Scene.Terras[0].AllBlds, b => b.BuildID == 1 && b.transform.position == housePlace);
+        Assert.True(extra == null);
+    }
+
+    [Fact]
+    public void PeopleUseTheStoragesGoods()
+    {
+        NewGame();
+        EngineLoop.RunFrames(24 * 50, 0.2f);
+        Assert.True(Scene.Storage.Tov[1] < 60 && Scene.Storage.Tov[2] < 60);
+    }
+
+    [Fact]
+    public void TheGameStartsOutOfTouristModeAndItsTogglesSwitch()
+    {
+        NewGame();
+        Scene.UI.ToggleIsometric();
+        Assert.Equal("H_Camera_MainISO", H_camera.CurCamera.name);
+        Scene.UI.ToggleIngamePause();
+        Assert.True(H.Pause);
+    }
+
+    [Fact]
+    public void AShuttleTargetIsSetByItsButton()
+    {
+        NewGame();
+        Scene.UI.BuildHere = Scene.Building(Scene.Terras[1], "Shuttle", 153, 0);
+        Scene.UI.SetShuttleTarg(2);
+        Assert.Equal(0, Scene.Terras[1].Stats_RESERVED1[28]);
+        Assert.Equal(2, Scene.Terras[1].Stats_RESERVED1[29]);
+        Assert.Equal(Scene.UI.BtnSelectShuttleTarg[2].position, Scene.UI.ShuttleTargHL.position);
+    }
 }

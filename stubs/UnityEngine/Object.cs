@@ -45,10 +45,10 @@ namespace UnityEngine
 			var map = new Dictionary<Object, Object>();
 			GameObject copy = CopyTree(src, null, map);
 			copy.name = src.name + "(Clone)";
-			if (position.HasValue) copy.transform.position = position.Value;
-			if (rotation.HasValue) copy.transform.rotation = rotation.Value;
 			foreach (var pair in map)
 				if (pair.Key is Component) CopyFields((Component)pair.Key, (Component)pair.Value, map);
+			if (position.HasValue) copy.transform.position = position.Value;
+			if (rotation.HasValue) copy.transform.rotation = rotation.Value;
 			EngineLoop.Register(copy);
 			return original is Component ? map[original] : copy;
 		}
