@@ -2,7 +2,8 @@
  * Starts the game the way a player does: the save-slot menu opens, "new game" is clicked, the
  * mode window is confirmed, a research is chosen and paid for, and the frame loop runs. Every
  * in-game day it prints the date and each planet's food, money, people and tax; then it shows the
- * finished research and the first aircraft, raids the colony, saves to slot 0 and loads it again.
+ * finished research and the first aircraft, raids the colony, shows the fight a minute on, saves
+ * to slot 0 and loads it again.
  */
 using System;
 using UnityEngine;
@@ -36,9 +37,17 @@ public static class Program
 
         Scene.UI.Attack(0, false, true);
         EngineLoop.RunFrames(5, 0.1f);
-        int raiders = 0;
-        foreach (TERRA t in Scene.Terras) foreach (BLD b in t.AllBlds) if (b != null && b.BuildID >= 99 && b.BuildID <= 102) raiders++;
-        Console.WriteLine("Raid: " + raiders + " raiders, turret target " + (Scene.Turret.GetComponentInChildren<ShootPoint>().Target != null));
+        int ships = Array.FindAll(Scene.Terras[0].AllBlds, b => b.BuildID >= 99 && b.BuildID <= 102).Length;
+        EngineLoop.RunFrames(600, 0.1f);
+        int raiders = 0, hit = 0, ruined = 0;
+        float nearest = float.MaxValue;
+        foreach (BLD b in Scene.Terras[0].AllBlds)
+        {
+            if (b == null) continue;
+            if (b.BuildID >= 99 && b.BuildID <= 102) { raiders++; nearest = Math.Min(nearest, (b.transform.position - Scene.Storage.transform.position).magnitude); }
+            else if (b.HP < 100) { hit++; if (b.isRuin) ruined++; }
+        }
+        Console.WriteLine("Raid of " + ships + " ships, a minute on: " + raiders + " left" + (raiders > 0 ? ", the nearest " + nearest.ToString("0") + " units from the storage" : "") + "; colony buildings hit: " + hit + ", ruined: " + ruined);
 
         H_SAVE_LOAD.SAVE(0);
         int money = Scene.Terras[0].ICmoney;

@@ -89,6 +89,8 @@ public static class Scene
         UI.DecCredit = new fadeout[5]; UI.IncCredit = new fadeout[5]; UI.DecSteal = new fadeout[5];
         Fill(UI, ui.transform);
         foreach (GameObject off in new[] { UI.TuristON, UI.PauseON, UI.SpeedON, UI.IsometricON }) off.SetActive(false);
+        // No planet starts under attack.
+        foreach (GameObject off in UI.UnderAttCliff) off.SetActive(false);
         Host.SetSingletone = UI;
         Host.UserUI = ui;
 
@@ -100,6 +102,8 @@ public static class Scene
         Work.Energy = 100;
         Work.EcologyPoint = 80;
         Turret = Building(Terras[0], "Turret", 29, 0);
+        // The turret guards the storage, which a raid's main ship makes for.
+        Turret.transform.position = Storage.transform.position + new Vector3(2f, 0f, 0f);
         GameObject gun = new GameObject("Gun");
         gun.transform.SetParent(Turret.transform, false);
         ShootPoint sp = gun.AddComponent<ShootPoint>();
@@ -118,13 +122,28 @@ public static class Scene
         }
         for (int i = 1; i < 5; i++) Building(Terras[i], "House", 1, 40);
 
-        // The raid ship prefab: the BLD on the root and the Enemy on its first child.
+        // The raid ship prefab: the BLD on the root, the Enemy on its first child and the ship's
+        // gun under that, with its two bullets and their hit effects.
         RaidPrefab = new GameObject("Raider");
         BLD raider = RaidPrefab.AddComponent<BLD>();
         raider.BuildID = 99;
         raider.AllowSleep = false;
         new GameObject("Crew").transform.SetParent(RaidPrefab.transform, false);
         RaidPrefab.transform.GetChild(0).gameObject.AddComponent<Enemy>();
+        GameObject enemyGun = new GameObject("EnemyGun");
+        enemyGun.transform.SetParent(RaidPrefab.transform.GetChild(0), false);
+        ShootPointEnemy spe = enemyGun.AddComponent<ShootPointEnemy>();
+        spe.HeadRot = spe.DULO = enemyGun.transform;
+        spe.ShootFx1 = spe.ShootFx2 = enemyGun.AddComponent<H_FX>();
+        spe.Bullet = new GameObject[2];
+        spe.BulletHitFX = new H_FX[2];
+        for (int b = 0; b < 2; b++)
+        {
+            spe.Bullet[b] = new GameObject("EnemyBullet" + b);
+            spe.BulletHitFX[b] = new GameObject("EnemyHit" + b).AddComponent<H_FX>();
+            spe.Bullet[b].transform.SetParent(enemyGun.transform, false);
+            spe.BulletHitFX[b].transform.SetParent(enemyGun.transform, false);
+        }
         EngineLoop.MakePrefab(RaidPrefab);
         UI.BuildPrefabs = new GameObject[219];
         for (int id = 99; id <= 102; id++) UI.BuildPrefabs[id] = RaidPrefab;

@@ -155,6 +155,20 @@ public class GameTests
     }
 
     [Fact]
+    public void ARaidFliesInUntilEachShipIsWithinItsGunsReachOfTheColony()
+    {
+        NewGame();
+        Scene.UI.BuildSleepToggle(Scene.Turret);
+        EngineLoop.RunFrames(5, 0.1f);
+        Scene.UI.Attack(0, false, true);
+        EngineLoop.RunFrames(500, 0.1f);
+        BLD[] raid = System.Array.FindAll(Scene.Terras[0].AllBlds, b => b.BuildID >= 99 && b.BuildID <= 102);
+        Assert.Equal(6, raid.Length);
+        foreach (BLD r in raid)
+            Assert.Contains(Scene.Terras[0].AllBlds, b => b.BuildID < 99 && (b.transform.position - r.transform.position).sqrMagnitude < 4000f);
+    }
+
+    [Fact]
     public void MoreThanTenStoragesAreAllListed()
     {
         for (int i = 0; i < 12; i++) Scene.Building(Scene.Terras[1], "Storage", 0, 0).Storage = true;
