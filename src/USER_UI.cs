@@ -618,10 +618,10 @@ public partial class USER_UI : MonoBehaviour
 	{
 	    for(int i = 0; i < 15; i++)
 	    {
-	    	SellMore[i].text.Replace("-", string.Empty);
-	    	BuyLess[i].text.Replace("-", string.Empty);
-	    	OnceSell[i].text.Replace("-", string.Empty);
-	    	OnceBuy[i].text.Replace("-", string.Empty);
+	    	SellMore[i].text = SellMore[i].text.Replace("-", string.Empty);
+	    	BuyLess[i].text = BuyLess[i].text.Replace("-", string.Empty);
+	    	OnceSell[i].text = OnceSell[i].text.Replace("-", string.Empty);
+	    	OnceBuy[i].text = OnceBuy[i].text.Replace("-", string.Empty);
 
 	    	BuyLess[i].text.Replace("0", string.Empty);
 	    	OnceSell[i].text.Replace("0", string.Empty);

@@ -122,7 +122,7 @@ public class bullet : MonoBehaviour
 				{
 					// The vector runs from the aim point to the bullet. Its squared length is
 					// saved so that the distance after the step can be compared with it.
-					Vector3 vector = base.transform.position - this.Target.transform.GetChild(0).position + this.RandOffset;
+					Vector3 vector = base.transform.position - this.Target.transform.GetChild(0).position - this.RandOffset;
 					float sqrMagnitude = vector.sqrMagnitude;
 					bool rocketMode = this.RocketMode;
 					if (rocketMode)
@@ -135,8 +135,8 @@ public class bullet : MonoBehaviour
 					{
 						base.transform.rotation = Quaternion.LookRotation(vector);
 					}
-					base.transform.Translate(-base.transform.forward * (float)this.BulletSpeed * Time.deltaTime);
-					vector = base.transform.position - this.Target.transform.GetChild(0).position + this.RandOffset;
+					base.transform.Translate(-base.transform.forward * (float)this.BulletSpeed * Time.deltaTime, Space.World);
+					vector = base.transform.position - this.Target.transform.GetChild(0).position - this.RandOffset;
 					// A hit is counted only when a step increases the distance, meaning the bullet
 					// has passed the aim point.
 					bool flag2 = vector.sqrMagnitude > sqrMagnitude;

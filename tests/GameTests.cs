@@ -199,11 +199,14 @@ public class GameTests
     {
         NewGame();
         BLD raider = Scene.Building(Scene.Terras[0], "Raider", 99, 0);
+        Scene.Turret.transform.position = new Vector3(300f, 0f, 0f);
         raider.transform.position = Scene.Turret.transform.position + new Vector3(20f, 5f, 0f);
         new GameObject("Hull").transform.SetParent(raider.transform, false);
         Scene.UI.UnderAttCliff[0].SetActive(true);
         EngineLoop.RunFrames(200, 0.05f);
         Assert.True(raider.HP < 100);
+        // A shot across the world's forward axis still hits at the raider, not on its way there.
+        Assert.Contains(Scene.Turret.GetComponentInChildren<ShootPoint>().Bull, b => (b.BulletHitFX.transform.position - raider.transform.position).sqrMagnitude < 64f);
     }
 
     [Fact]
@@ -260,6 +263,9 @@ public class GameTests
         Scene.UI.SetBuySellSettingsFromText();
         EngineLoop.RunFrames(100, 0.2f);
         Assert.Equal(-40, portal.Tov_REQ[6]);
+        Scene.UI.BuyLess[6].text = "-50";
+        Scene.UI.SetBuySellSettingsFromText();
+        Assert.Equal(50, Scene.Terras[0].Portal_BuyLess[6]);
     }
 
     [Fact]
