@@ -135,7 +135,9 @@ public class bullet : MonoBehaviour
 					{
 						base.transform.rotation = Quaternion.LookRotation(vector);
 					}
-					base.transform.Translate(-base.transform.forward * (float)this.BulletSpeed * Time.deltaTime, Space.World);
+					// Plain bullets step in world space, straight toward the aim point. Rockets step
+					// in their own space, which their slow turn above is set for.
+					base.transform.Translate(-base.transform.forward * (float)this.BulletSpeed * Time.deltaTime, this.RocketMode ? Space.Self : Space.World);
 					vector = base.transform.position - this.Target.transform.GetChild(0).position - this.RandOffset;
 					// A hit is counted only when a step increases the distance, meaning the bullet
 					// has passed the aim point.

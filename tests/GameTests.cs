@@ -210,6 +210,22 @@ public class GameTests
     }
 
     [Fact]
+    public void ARocketTurretHitsARaiderInRange()
+    {
+        NewGame();
+        ShootPoint sp = Scene.Turret.GetComponentInChildren<ShootPoint>();
+        sp.RocketMode = true;
+        foreach (bullet b in sp.Bull) { b.RocketMode = true; b.ShootFx1 = b.gameObject.AddComponent<H_FX>(); }
+        Scene.UI.ExplosionPref3 = new GameObject("Explosion");
+        BLD raider = Scene.Building(Scene.Terras[0], "Raider", 99, 0);
+        raider.transform.position = Scene.Turret.transform.position + new Vector3(30f, 0f, 0f);
+        new GameObject("Hull").transform.SetParent(raider.transform, false);
+        Scene.UI.UnderAttCliff[0].SetActive(true);
+        EngineLoop.RunFrames(600, 0.05f);
+        Assert.True(raider.HP < 100);
+    }
+
+    [Fact]
     public void TheFirstStorageSendsThreeAircraftFromItsParkingPlace()
     {
         NewGame();
