@@ -55,26 +55,18 @@ public class bullet : MonoBehaviour
 	/// </summary>
 	private Vector3 wasStartPos;
 
-	public bullet()
-	{
-	}
-
 	private void Start()
 	{
-		bool flag = this.asBLD != null;
 		// Projectiles fired from a planet whose ID is 11 have their hit effect moved to layer 20.
-		if (flag && this.asBLD.MyTerra.ID == 11 && this.BulletHitFX != null)
+		if (this.asBLD != null && this.asBLD.MyTerra.ID == 11 && this.BulletHitFX != null)
 		{
 			USER_UI.singletone.SetChildsLayer(this.BulletHitFX.transform, 20);
 		}
 		this.myself = base.GetComponent<MeshRenderer>();
 		this.myself.enabled = false;
-		int i = 0;
-		int num = this.MyFX.Length;
-		while (i < num)
+		for (int i = 0; i < this.MyFX.Length; i++)
 		{
 			this.MyFX[i].enableEmission = false;
-			i++;
 		}
 		this.RandOffset = new Vector3(Random.Range(-2f, 2f), Random.Range(0f, 3f), Random.Range(-2f, 2f));
 	}
@@ -85,13 +77,11 @@ public class bullet : MonoBehaviour
 	/// </summary>
 	public void ShootMe(BLD _asBld, BLD _Target, Vector3 StartCoord)
 	{
-		bool flag = this.ShootFx1 != null;
-		if (flag)
+		if (this.ShootFx1 != null)
 		{
 			this.ShootFx1.PlayFX(0.01f);
 		}
-		bool flag2 = this.ShootFx2 != null;
-		if (flag2)
+		if (this.ShootFx2 != null)
 		{
 			this.ShootFx2.PlayFX(0.01f);
 		}
@@ -99,22 +89,17 @@ public class bullet : MonoBehaviour
 		base.transform.position = (this.wasStartPos = StartCoord);
 		this.myself.enabled = true;
 		this.Target = _Target;
-		int i = 0;
-		int num = this.MyFX.Length;
-		while (i < num)
+		for (int i = 0; i < this.MyFX.Length; i++)
 		{
 			this.MyFX[i].enableEmission = true;
-			i++;
 		}
 	}
 
 	private void Update()
 	{
-		bool enabled = this.myself.enabled;
-		if (enabled)
+		if (this.myself.enabled)
 		{
-			bool flag = this.Target != null;
-			if (flag)
+			if (this.Target != null)
 			{
 				// Two movement steps per frame. With BulletSpeed 60 at 60 frames per second, each
 				// step covers 1 unit and each frame covers 2.
@@ -124,8 +109,7 @@ public class bullet : MonoBehaviour
 					// saved so that the distance after the step can be compared with it.
 					Vector3 vector = base.transform.position - this.Target.transform.GetChild(0).position - this.RandOffset;
 					float sqrMagnitude = vector.sqrMagnitude;
-					bool rocketMode = this.RocketMode;
-					if (rocketMode)
+					if (this.RocketMode)
 					{
 						// Rockets turn only part of the way toward the aim point each frame, so
 						// they fly curved paths, while plain bullets face it straight away.
@@ -137,70 +121,59 @@ public class bullet : MonoBehaviour
 					}
 					// Plain bullets step in world space, straight toward the aim point. Rockets step
 					// in their own space, which their slow turn above is set for.
-					base.transform.Translate(-base.transform.forward * (float)this.BulletSpeed * Time.deltaTime, this.RocketMode ? Space.Self : Space.World);
+					base.transform.Translate(-base.transform.forward * this.BulletSpeed * Time.deltaTime, this.RocketMode ? Space.Self : Space.World);
 					vector = base.transform.position - this.Target.transform.GetChild(0).position - this.RandOffset;
 					// A hit is counted only when a step increases the distance, meaning the bullet
 					// has passed the aim point.
-					bool flag2 = vector.sqrMagnitude > sqrMagnitude;
-					if (flag2)
+					if (vector.sqrMagnitude > sqrMagnitude)
 					{
 						// A rocket must also be within sqrt(20), about 4.47 units, of the aim
 						// point. A rocket that overshoots farther away keeps steering back instead
 						// of hitting.
-						bool flag3 = !this.RocketMode || (this.RocketMode && vector.sqrMagnitude < 20f);
-						if (flag3)
+						if (!this.RocketMode || (this.RocketMode && vector.sqrMagnitude < 20f))
 						{
 							this.myself.enabled = false;
-							int j = 0;
-							int num = this.MyFX.Length;
-							while (j < num)
+							for (int j = 0; j < this.MyFX.Length; j++)
 							{
 								this.MyFX[j].enableEmission = false;
-								j++;
 							}
-							bool rocketMode2 = this.RocketMode;
-							if (rocketMode2)
+							if (this.RocketMode)
 							{
 								// The explosion is chosen by damage value: any value other than 5
 								// uses the third explosion prefab, and exactly 5 picks the first
 								// or second prefab at random. Each explosion is destroyed after 5
 								// seconds and is moved to layer 20 if the bullet is on that layer.
-								bool flag4 = this.DMGCNTR != 5;
-								if (flag4)
+								if (this.DMGCNTR != 5)
 								{
-									GameObject gameObject = Object.Instantiate<GameObject>(USER_UI.singletone.ExplosionPref3, base.transform.position, H.ZeroAngle);
-									bool flag5 = base.gameObject.layer == 20;
-									if (flag5)
+									GameObject explosion = Object.Instantiate<GameObject>(USER_UI.singletone.ExplosionPref3, base.transform.position, H.ZeroAngle);
+									if (base.gameObject.layer == 20)
 									{
-										gameObject.layer = 20;
-										USER_UI.singletone.SetChildsLayer(gameObject.transform, 20);
+										explosion.layer = 20;
+										USER_UI.singletone.SetChildsLayer(explosion.transform, 20);
 									}
-									Object.Destroy(gameObject, 5f);
+									Object.Destroy(explosion, 5f);
 								}
 								else
 								{
-									bool flag6 = Random.value > 0.5f;
-									if (flag6)
+									if (Random.value > 0.5f)
 									{
-										GameObject gameObject2 = Object.Instantiate<GameObject>(USER_UI.singletone.ExplosionPref1, base.transform.position, H.ZeroAngle);
-										bool flag7 = base.gameObject.layer == 20;
-										if (flag7)
+										GameObject explosion = Object.Instantiate<GameObject>(USER_UI.singletone.ExplosionPref1, base.transform.position, H.ZeroAngle);
+										if (base.gameObject.layer == 20)
 										{
-											gameObject2.layer = 20;
-											USER_UI.singletone.SetChildsLayer(gameObject2.transform, 20);
+											explosion.layer = 20;
+											USER_UI.singletone.SetChildsLayer(explosion.transform, 20);
 										}
-										Object.Destroy(gameObject2, 5f);
+										Object.Destroy(explosion, 5f);
 									}
 									else
 									{
-										GameObject gameObject3 = Object.Instantiate<GameObject>(USER_UI.singletone.ExplosionPref2, base.transform.position, H.ZeroAngle);
-										bool flag8 = base.gameObject.layer == 20;
-										if (flag8)
+										GameObject explosion = Object.Instantiate<GameObject>(USER_UI.singletone.ExplosionPref2, base.transform.position, H.ZeroAngle);
+										if (base.gameObject.layer == 20)
 										{
-											gameObject3.layer = 20;
-											USER_UI.singletone.SetChildsLayer(gameObject3.transform, 20);
+											explosion.layer = 20;
+											USER_UI.singletone.SetChildsLayer(explosion.transform, 20);
 										}
-										Object.Destroy(gameObject3, 5f);
+										Object.Destroy(explosion, 5f);
 									}
 								}
 								this.Target.HP -= this.DMGCNTR;
@@ -210,12 +183,9 @@ public class bullet : MonoBehaviour
 								// that range, takes both hits.
 								for (int k = this.Target.MyTerra.AllBlds.Length - 1; k >= 0; k--)
 								{
-									bool flag9 = this.Target.MyTerra.AllBlds[k] != null && this.Target.MyTerra.AllBlds[k].BuildID >= 99 && this.Target.MyTerra.AllBlds[k].BuildID <= 102;
-									if (flag9)
+									if (this.Target.MyTerra.AllBlds[k] != null && this.Target.MyTerra.AllBlds[k].BuildID >= 99 && this.Target.MyTerra.AllBlds[k].BuildID <= 102)
 									{
-										float sqrMagnitude2 = (base.transform.position - this.Target.MyTerra.AllBlds[k].transform.position).sqrMagnitude;
-										bool flag10 = sqrMagnitude2 < 200f;
-										if (flag10)
+										if ((base.transform.position - this.Target.MyTerra.AllBlds[k].transform.position).sqrMagnitude < 200f)
 										{
 											this.Target.MyTerra.AllBlds[k].HP -= this.DMGSPLASH;
 										}
@@ -240,26 +210,19 @@ public class bullet : MonoBehaviour
 				// The target is gone. If the firing building is also gone, the bullet, its hit
 				// effect and its particle systems are destroyed. Otherwise the bullet is only
 				// hidden and parked.
-				bool flag11 = this.asBLD == null;
-				if (flag11)
+				if (this.asBLD == null)
 				{
 					Object.Destroy(this.BulletHitFX);
-					int l = 0;
-					int num2 = this.MyFX.Length;
-					while (l < num2)
+					for (int i = 0; i < this.MyFX.Length; i++)
 					{
-						Object.Destroy(this.MyFX[l]);
-						l++;
+						Object.Destroy(this.MyFX[i]);
 					}
 					Object.Destroy(base.gameObject);
 				}
 				this.myself.enabled = false;
-				int i2 = 0;
-				int num3 = this.MyFX.Length;
-				while (i2 < num3)
+				for (int i = 0; i < this.MyFX.Length; i++)
 				{
-					this.MyFX[i2].enableEmission = false;
-					i2++;
+					this.MyFX[i].enableEmission = false;
 				}
 				base.transform.position = this.wasStartPos;
 			}

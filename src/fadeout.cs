@@ -17,18 +17,14 @@ public class fadeout : MonoBehaviour
 	[SerializeField]
 	public float StartVis = 1f;
 
-	private Image Mys;
+	private Image MyImage;
 
-	private Color start;
-
-	public fadeout()
-	{
-	}
+	private Color startColor;
 
 	private void Start()
 	{
-		this.Mys = base.GetComponent<Image>();
-		this.start = this.Mys.color;
+		this.MyImage = base.GetComponent<Image>();
+		this.startColor = this.MyImage.color;
 	}
 
 	/// <summary>
@@ -46,13 +42,12 @@ public class fadeout : MonoBehaviour
 	{
 		this.FadeOutSpd += this.FadeAccel * Time.unscaledDeltaTime;
 		this.StartVis -= this.FadeOutSpd * Time.unscaledDeltaTime;
-		Color color = this.start;
+		Color color = this.startColor;
 		// Alpha is scaled from the colour saved in Start, not from the previous frame's colour, so
 		// the fade is linear in StartVis.
 		color.a *= this.StartVis;
-		this.Mys.color = color;
-		bool flag = this.StartVis <= 0f;
-		if (flag)
+		this.MyImage.color = color;
+		if (this.StartVis <= 0f)
 		{
 			base.gameObject.SetActive(false);
 		}

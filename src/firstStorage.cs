@@ -9,13 +9,9 @@ public class firstStorage : MonoBehaviour
 {
 	private BLD MyStorage;
 
-	private float TimerToSpown = 9.5f;
+	private float TimerToShake = 9.5f;
 
 	private float TimerToSpownShips = 13.5f;
-
-	public firstStorage()
-	{
-	}
 
 	private void Start()
 	{
@@ -24,26 +20,22 @@ public class firstStorage : MonoBehaviour
 
 	private void Update()
 	{
-		this.TimerToSpown -= Time.deltaTime;
-		bool flag = this.TimerToSpown <= 0f;
-		if (flag)
+		this.TimerToShake -= Time.deltaTime;
+		if (this.TimerToShake <= 0f)
 		{
 			// Pushing the timer to 1000 seconds keeps the shake from firing again, because the
 			// component disables itself long before then.
-			this.TimerToSpown = 1000f;
+			this.TimerToShake = 1000f;
 			H_camera.ShakeOnce(20f);
 		}
 		this.TimerToSpownShips -= Time.deltaTime;
-		bool flag2 = this.TimerToSpownShips <= 0f;
-		if (flag2)
+		if (this.TimerToSpownShips <= 0f)
 		{
-			bool flag3 = USER_UI.singletone != null;
-			if (flag3)
+			if (USER_UI.singletone != null)
 			{
 				// Ships spawn when the storage, or its planet, is missing, or when the planet's
 				// drone count is zero.
-				bool flag4 = this.MyStorage == null || this.MyStorage.MyTerra == null || this.MyStorage.MyTerra.DronesCnt == 0;
-				if (flag4)
+				if (this.MyStorage == null || this.MyStorage.MyTerra == null || this.MyStorage.MyTerra.DronesCnt == 0)
 				{
 					// Minus Vector3.left is plus X, so the three aircraft sit at X+2.5, X and
 					// around the parking place, each 1 unit above it.

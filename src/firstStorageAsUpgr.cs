@@ -11,10 +11,6 @@ public class firstStorageAsUpgr : MonoBehaviour
 
 	private float TimerToSpown = 0.5f;
 
-	public firstStorageAsUpgr()
-	{
-	}
-
 	private void Start()
 	{
 		this.MyStorage = base.GetComponent<BLD>();
@@ -23,15 +19,12 @@ public class firstStorageAsUpgr : MonoBehaviour
 	private void Update()
 	{
 		this.TimerToSpown -= Time.deltaTime;
-		bool flag = this.TimerToSpown <= 0f;
-		if (flag)
+		if (this.TimerToSpown <= 0f)
 		{
 			// The BLD is fetched again here because the spawn positions read ParkingPlace from it.
-			bool flag2 = USER_UI.singletone != null && base.GetComponent<BLD>() != null;
-			if (flag2)
+			if (USER_UI.singletone != null && base.GetComponent<BLD>() != null)
 			{
-				bool flag3 = this.MyStorage == null || this.MyStorage.MyTerra == null || this.MyStorage.MyTerra.DronesCnt == 0;
-				if (flag3)
+				if (this.MyStorage == null || this.MyStorage.MyTerra == null || this.MyStorage.MyTerra.DronesCnt == 0)
 				{
 					Object.Instantiate<GameObject>(USER_UI.singletone.AviationPrefab[1], base.GetComponent<BLD>().ParkingPlace.transform.position - Vector3.left * 2.5f + Vector3.up, H.ZeroAngle);
 					Object.Instantiate<GameObject>(USER_UI.singletone.AviationPrefab[1], base.GetComponent<BLD>().ParkingPlace.transform.position + Vector3.up, H.ZeroAngle);

@@ -12,18 +12,13 @@ public class getEnaEmHere : MonoBehaviour
 	[SerializeField]
 	public ParticleSystem MySelf;
 
-	public getEnaEmHere()
-	{
-	}
-
 	private void Start()
 	{
 	}
 
 	private void FixedUpdate()
 	{
-		bool flag = this.MySelf.enableEmission != this.FromHere.activeSelf;
-		if (flag)
+		if (this.MySelf.enableEmission != this.FromHere.activeSelf)
 		{
 			this.MySelf.enableEmission = this.FromHere.activeSelf;
 		}

@@ -13,10 +13,6 @@ public class grader : MonoBehaviour
 	[SerializeField]
 	private BLD BuildHere;
 
-	public grader()
-	{
-	}
-
 	private void Start()
 	{
 	}
@@ -26,51 +22,44 @@ public class grader : MonoBehaviour
 		// After a check the timer resets to zero rather than subtracting 2, so the leftover part
 		// of a frame is dropped.
 		this.TimerCheck += Time.deltaTime;
-		bool flag = this.TimerCheck > 2f;
-		if (flag)
+		if (this.TimerCheck > 2f)
 		{
 			this.TimerCheck = 0f;
 			// Thresholds are tested in order: index 20 at -600, then 21 at -650, then 22 at -700,
 			// so only one upgrade is made per check. For example, if Tov_PROD[20] is -650, prefab
 			// 216 is spawned even if the other counters also qualify.
-			bool flag2 = this.BuildHere.Tov_PROD[20] <= -600;
-			if (flag2)
+			if (this.BuildHere.Tov_PROD[20] <= -600)
 			{
 				float y = this.BuildHere.transform.rotation.eulerAngles.y;
 				Vector3 position = this.BuildHere.transform.position;
 				USER_UI.TerraCheck = 50f;
-				GameObject gameObject = null;
 				// The new building is created before BuildDestroy removes the old one, with the
 				// position and angle saved before the destroy call.
-				gameObject = Object.Instantiate<GameObject>(USER_UI.singletone.BuildPrefabs[216], position, Quaternion.Euler(0f, y, 0f));
+				Object.Instantiate<GameObject>(USER_UI.singletone.BuildPrefabs[216], position, Quaternion.Euler(0f, y, 0f));
 				USER_UI.singletone.BuildProperties.SetActive(false);
 				USER_UI.NeedRefresh = true;
 				this.BuildHere.BuildDestroy(false, false, false, false);
 			}
 			else
 			{
-				bool flag3 = this.BuildHere.Tov_PROD[21] <= -650;
-				if (flag3)
+				if (this.BuildHere.Tov_PROD[21] <= -650)
 				{
-					float y2 = this.BuildHere.transform.rotation.eulerAngles.y;
-					Vector3 position2 = this.BuildHere.transform.position;
+					float y = this.BuildHere.transform.rotation.eulerAngles.y;
+					Vector3 position = this.BuildHere.transform.position;
 					USER_UI.TerraCheck = 50f;
-					GameObject gameObject2 = null;
-					gameObject2 = Object.Instantiate<GameObject>(USER_UI.singletone.BuildPrefabs[217], position2, Quaternion.Euler(0f, y2, 0f));
+					Object.Instantiate<GameObject>(USER_UI.singletone.BuildPrefabs[217], position, Quaternion.Euler(0f, y, 0f));
 					USER_UI.singletone.BuildProperties.SetActive(false);
 					USER_UI.NeedRefresh = true;
 					this.BuildHere.BuildDestroy(false, false, false, false);
 				}
 				else
 				{
-					bool flag4 = this.BuildHere.Tov_PROD[22] <= -700;
-					if (flag4)
+					if (this.BuildHere.Tov_PROD[22] <= -700)
 					{
-						float y3 = this.BuildHere.transform.rotation.eulerAngles.y;
-						Vector3 position3 = this.BuildHere.transform.position;
+						float y = this.BuildHere.transform.rotation.eulerAngles.y;
+						Vector3 position = this.BuildHere.transform.position;
 						USER_UI.TerraCheck = 50f;
-						GameObject gameObject3 = null;
-						gameObject3 = Object.Instantiate<GameObject>(USER_UI.singletone.BuildPrefabs[218], position3, Quaternion.Euler(0f, y3, 0f));
+						Object.Instantiate<GameObject>(USER_UI.singletone.BuildPrefabs[218], position, Quaternion.Euler(0f, y, 0f));
 						USER_UI.singletone.BuildProperties.SetActive(false);
 						USER_UI.NeedRefresh = true;
 						this.BuildHere.BuildDestroy(false, false, false, false);

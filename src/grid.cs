@@ -6,8 +6,6 @@
  */
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.Events;
-using UnityEngine.UI;
 
 public class grid : MonoBehaviour
 {
@@ -20,38 +18,31 @@ public class grid : MonoBehaviour
 	[SerializeField]
 	public int sizeY = 1;
 
-	public grid()
-	{
-	}
-
 	private void Start()
 	{
-		EventTrigger component = base.GetComponent<EventTrigger>();
-		EventTrigger.Entry entry = new EventTrigger.Entry();
-		EventTrigger.Entry entry2 = new EventTrigger.Entry();
-		entry.eventID = EventTriggerType.PointerUp;
-		entry.callback.AddListener(delegate(BaseEventData eventData)
+		EventTrigger trigger = base.GetComponent<EventTrigger>();
+		EventTrigger.Entry upEntry = new EventTrigger.Entry();
+		EventTrigger.Entry enterEntry = new EventTrigger.Entry();
+		upEntry.eventID = EventTriggerType.PointerUp;
+		upEntry.callback.AddListener(delegate(BaseEventData eventData)
 		{
-			bool flag = USER_UI.singletone.gameObject.activeSelf;
-			if (flag)
+			if (USER_UI.singletone.gameObject.activeSelf)
 			{
 				// Both held and just-released states of the right button are accepted, so the
 				// toggle works whichever one this frame reports.
-				bool flag2 = Input.GetMouseButton(1) || Input.GetMouseButtonUp(1);
-				if (flag2)
+				if (Input.GetMouseButton(1) || Input.GetMouseButtonUp(1))
 				{
-					bool flag3 = !H.Input_Moving[1] && this.BuildHere != null;
-					if (flag3)
+					if (!H.Input_Moving[1] && this.BuildHere != null)
 					{
 						USER_UI.singletone.BuildSleepToggle(this.BuildHere);
 					}
 				}
 			}
 		});
-		component.triggers.Add(entry);
-		entry2.eventID = EventTriggerType.PointerEnter;
-		entry2.callback.AddListener(new UnityAction<BaseEventData>(this.ow));
-		component.triggers.Add(entry2);
+		trigger.triggers.Add(upEntry);
+		enterEntry.eventID = EventTriggerType.PointerEnter;
+		enterEntry.callback.AddListener(this.ShowHint);
+		trigger.triggers.Add(enterEntry);
 	}
 
 	/// <summary>
@@ -61,25 +52,21 @@ public class grid : MonoBehaviour
 	/// parentheses. For example, BuildID 7 with BuildWas 3 gives the text for Name7, followed by
 	/// the text for Name3 in brackets.
 	/// </summary>
-	private void ow(BaseEventData eventData)
+	private void ShowHint(BaseEventData eventData)
 	{
-		bool flag = this.BuildHere != null;
-		if (flag)
+		if (this.BuildHere != null)
 		{
 			USER_UI.singletone.BldHint.SetActive(true);
-			bool flag2 = this.BuildHere.BuildIt != -1;
-			if (flag2)
+			if (this.BuildHere.BuildIt != -1)
 			{
 				USER_UI.singletone.BldHintName.text = H_Localization.GetTextLang("Name" + this.BuildHere.BuildIt.ToString(), string.Empty) + H_Localization.GetTextLang("UnderConstructShort", string.Empty);
 			}
 			else
 			{
 				USER_UI.singletone.BldHintName.text = H_Localization.GetTextLang("Name" + this.BuildHere.BuildID.ToString(), string.Empty);
-				bool flag3 = this.BuildHere.BuildWas >= 0;
-				if (flag3)
+				if (this.BuildHere.BuildWas >= 0)
 				{
-					Text bldHintName = USER_UI.singletone.BldHintName;
-					bldHintName.text = bldHintName.text + " (" + H_Localization.GetTextLang("Name" + this.BuildHere.BuildWas.ToString(), string.Empty) + ")";
+					USER_UI.singletone.BldHintName.text += " (" + H_Localization.GetTextLang("Name" + this.BuildHere.BuildWas.ToString(), string.Empty) + ")";
 				}
 			}
 		}

@@ -34,10 +34,6 @@ public class shaker : MonoBehaviour
 
 	private float ofsz;
 
-	public shaker()
-	{
-	}
-
 	private void Start()
 	{
 	}
@@ -45,8 +41,7 @@ public class shaker : MonoBehaviour
 	private void Update()
 	{
 		this.timer += Time.deltaTime;
-		bool flag = this.timer > this.Freq;
-		if (flag)
+		if (this.timer > this.Freq)
 		{
 			// Subtracting Freq instead of resetting to zero carries the extra time into the next
 			// interval.

@@ -15,21 +15,14 @@ public class subbridgeConnector : MonoBehaviour
 
 	private float refreshTimer;
 
-	public subbridgeConnector()
-	{
-	}
-
 	private void OnEnable()
 	{
 		// Starting the timer at 20 means the first FixedUpdate already passes the check, so the
 		// bridges are set right away instead of after 20 seconds.
 		this.refreshTimer = 20f;
-		int i = 0;
-		int num = this.Bridges.Length;
-		while (i < num)
+		for (int i = 0; i < this.Bridges.Length; i++)
 		{
 			this.Bridges[i].SetActive(false);
-			i++;
 		}
 	}
 
@@ -40,8 +33,7 @@ public class subbridgeConnector : MonoBehaviour
 	private void FixedUpdate()
 	{
 		this.refreshTimer += Time.deltaTime;
-		bool flag = this.refreshTimer > 20f;
-		if (flag)
+		if (this.refreshTimer > 20f)
 		{
 			this.refreshTimer = 0f;
 			// A length above a threshold turns its bridge on, and a shorter length turns it off

@@ -8,18 +8,13 @@ public class uranKeepAliveMsg : MonoBehaviour
 {
 	public BLD Myself;
 
-	public uranKeepAliveMsg()
-	{
-	}
-
 	private void Start()
 	{
 	}
 
 	private void LateUpdate()
 	{
-		bool flag = this.Myself.Tov[4] >= this.Myself.Tov_REQ[4];
-		if (flag)
+		if (this.Myself.Tov[4] >= this.Myself.Tov_REQ[4])
 		{
 			USER_UI.HaveUranAnyPad = true;
 		}
